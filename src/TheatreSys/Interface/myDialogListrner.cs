@@ -1,0 +1,8 @@
+namespace TheatreSys.Interface
+{
+    public interface myDialogListrner
+    {
+        void btn_1_click();
+        void btn_2_click();
+    }
+}

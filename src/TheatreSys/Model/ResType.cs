@@ -1,0 +1,9 @@
+namespace TheatreSys.Model
+{
+    public enum ResType
+    {
+        COMMAND_MONITOR,
+        COMMAND_PHONE,
+        COMMAND_PLAYM
+    }
+}
