@@ -39,7 +39,6 @@ namespace CefSharp
 
     public interface IWebBrowser
     {
-        string Address { get; set; }
     }
 
     public interface IBrowserHost
