@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Windows;
 
@@ -47,7 +48,7 @@ namespace WpfApplication2
             try
             {
             System.Diagnostics.Process current = System.Diagnostics.Process.GetCurrentProcess();
-            System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcessesByName(current.ProcessName);
+            System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcessesByName(current.ProcessName).Where(p => p.Id != current.Id).ToArray();
                 //如果进程已启动  
                 if (processes.Length > 0)  
                 {  
