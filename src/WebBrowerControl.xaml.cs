@@ -505,10 +505,10 @@ namespace WpfApplication2
                     System.Windows.Forms.Screen[] AllScreens = System.Windows.Forms.Screen.AllScreens;
                     if (AllScreens != null && AllScreens.Count() == 1 || MainWindow.type == (int)TheatreSys.Model.ResType.COMMAND_PLAYM)
                     {
-                        addr = addr + "/m/vRoom.html?csId="+id;
+                        string url = addr + "/m/vRoom.html?csId="+id;
                         if (mychrome != null)
                         {
-                            mychrome.Address = addr;
+                            mychrome.Address = url;
                         }
                             
 
@@ -571,10 +571,10 @@ namespace WpfApplication2
                     System.Windows.Forms.Screen[] AllScreens = System.Windows.Forms.Screen.AllScreens;
                     if (AllScreens != null && AllScreens.Count() == 1 || MainWindow.type == (int)TheatreSys.Model.ResType.COMMAND_PLAYM)
                     {
-                        addr = addr + "/m/vClients.html?csId=" + id;
+                        string url = addr + "/m/vClients.html?csId=" + id;
                         if (mychrome != null)
                         {
-                            mychrome.Address = addr;
+                            mychrome.Address = url;
                         }
 
 
