@@ -49,7 +49,7 @@ namespace WpfApplication2
             }
             else
             {
-                mSoundPlayer = new SoundPlayer(AppDomain.CurrentDomain.BaseDirectory + "dodo.mp3");
+                mSoundPlayer = new SoundPlayer(AppDomain.CurrentDomain.BaseDirectory + "dodo.wav");
             }
             this.x = x;
             this.y = y;
