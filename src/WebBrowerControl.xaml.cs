@@ -463,7 +463,7 @@ namespace WpfApplication2
             }
             if (mychrome != null)
             {
-                webbrowser = null;
+                webbrowser.Content = null;
                 mychrome.Stop();
                 mychrome.Dispose();
                 mychrome = null;
