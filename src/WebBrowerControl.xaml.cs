@@ -391,11 +391,15 @@ namespace WpfApplication2
             try
             {
                 time = 0;
-                playsound();
+                if (mTimer != null)
+                {
+                    mTimer.Stop();
+                }
                 mTimer = new DispatcherTimer();
                 mTimer.Tick += new EventHandler(ShowCurTimer);
                 mTimer.Interval = new TimeSpan(0, 0, 0, 3, 0); //3秒 
                 mTimer.Start();
+                playsound();
             }
             catch (Exception e)
             {
