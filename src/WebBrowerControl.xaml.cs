@@ -158,6 +158,7 @@ namespace WpfApplication2
             }
             catch (Exception e)
             {
+                MessageBox.Show(e.Message);
             }
         }
 
