@@ -88,7 +88,7 @@ namespace WpfApplication2
                 if (mjsListener != null)
                 {
 
-                    mjsListener.vRoom(id.ToString());
+                    mjsListener.vRoom(id);
                 }
             }
 
@@ -96,7 +96,7 @@ namespace WpfApplication2
             {
                 if (mjsListener != null)
                 {
-                    mjsListener.vClient(id.ToString());
+                    mjsListener.vClient(id);
                 }
             }
 
