@@ -142,11 +142,9 @@ namespace WpfApplication2
                 webbrowser.Content = mychrome;
                 mychrome.PreviewTextInput += (o, e) =>
                 {
-                    string _s1 = e.Text;
-                    for (int i = 0; i < _s1.Length; i++)
+                    for (int i = 0; i < e.Text.Length; i++)
                     {
-                        char _c = _s1[i];
-                        mychrome.GetBrowser().GetHost().SendKeyEvent(WM_CHAR, (int)_c, 0);
+                        mychrome.GetBrowser().GetHost().SendKeyEvent(WM_CHAR, e.Text[i], 0);
                     }
                     e.Handled = true;
                 };
