@@ -699,17 +699,15 @@ namespace WpfApplication2
         /// </summary> 
         public string UrlToUtf(string str)
         {
-            Encoding code = System.Text.Encoding.UTF8;
-            return System.Web.HttpUtility.UrlDecode(str, code);
+            return System.Web.HttpUtility.UrlDecode(str, Encoding.UTF8);
         }
 
         /// <summary> 
         /// utf8转换URL编码 encode
         /// </summary> 
-        public string UtfToUrl(string code)
+        public string UtfToUrl(string str)
         {
-            Encoding code1 = System.Text.Encoding.UTF8;
-            return System.Web.HttpUtility.UrlEncode(code, code1);
+            return System.Web.HttpUtility.UrlEncode(str, Encoding.UTF8);
         }
 
         public void getInfo(string str)
