@@ -718,7 +718,7 @@ namespace WpfApplication2
                 {
                     //解码
                     str = UrlToUtf(str);
-                    WebMessage<object> webMessage = JsonConvert.DeserializeObject(str,typeof(WebMessage<object>)) as WebMessage<object>;
+                    WebMessage<object> webMessage = JsonConvert.DeserializeObject<WebMessage<object>>(str);
                     if (webMessage.code == 1)
                     {
                         switch (webMessage.action)
@@ -754,7 +754,7 @@ namespace WpfApplication2
                 {
                     //解码
                     str = UrlToUtf(str);
-                    WebMessage<object> webMessage = JsonConvert.DeserializeObject(str, typeof(WebMessage<object>)) as WebMessage<object>;
+                    WebMessage<object> webMessage = JsonConvert.DeserializeObject<WebMessage<object>>(str);
                     if (webMessage.code == 1)
                     {
                         switch (webMessage.action)
