@@ -236,7 +236,7 @@ namespace WpfApplication2
                 {
                     try
                     {
-                        if (((mMyDialog != null)) && mMyDialog.IsEnabled)
+                        if (mMyDialog != null && mMyDialog.IsEnabled)
                         {
                             mMyDialog.Close();
                         }
@@ -424,7 +424,7 @@ namespace WpfApplication2
                     else
                     {
                         refuse();
-                        if (((mMyDialog != null)) && mMyDialog.IsEnabled)
+                        if (mMyDialog != null && mMyDialog.IsEnabled)
                         {
                             mMyDialog.Close();
                         }
