@@ -60,11 +60,11 @@ namespace WpfApplication2
                 }
             }
 
-            public void setView(int inid, int putid)
+            public void setView(int inid, int outid)
             {
                 if (mjsListener != null)
                 {
-                    mjsListener.setView(inid, putid);
+                    mjsListener.setView(inid, outid);
                 }
             }
             public void call(string msg)

@@ -616,9 +616,9 @@ namespace WpfApplication2
             SetResource();
         }
 
-        public void setView(int inid, int putid)
+        public void setView(int inid, int outid)
         {
-            setview(inid, putid);
+            setview(inid, outid);
         }
 
         public  void download(string url, string name)

@@ -8,7 +8,7 @@ namespace WpfApplication2
         void sendControl(string str);
         void download(string url, string name);
         void getResource();
-        void setView(int inid, int putid);
+        void setView(int inid, int outid);
         void call(string msg);
         void closeWind();
         void vRoom(string id);
